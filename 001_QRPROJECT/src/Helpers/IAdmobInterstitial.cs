@@ -1,0 +1,8 @@
+namespace QR_PROJECT.Helpers
+{
+    public interface IAdmobInterstitial
+    {
+        void Load(string adUnit);
+        void ShowAdd();
+    }
+}
