@@ -31,7 +31,7 @@ public class GenerateTests
         var screen = Phone.Run("tap buttonQrGenerator", "tap Generate", "ok", "type etName HomeNet", "tap Generate", "ok",
             "type etName", "type etPass s3cret!", "tap Generate", "ok", "pick typePicker 1", "tap Generate");
 
-        Assert.Equal(4, screen.Split(Empty).Length - 1);
+        Assert.Equal(4, Phone.Screens(screen).Count(shown => shown == "QrGenerator " + Empty));
         Assert.DoesNotContain("QR_CODE", screen);
     }
 

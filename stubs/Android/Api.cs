@@ -39,6 +39,8 @@ namespace Android.App
     {
         protected internal virtual void OnCreate(OS.Bundle savedInstanceState) { }
 
+        protected internal virtual void OnDestroy() { }
+
         public virtual void OnBackPressed() => Finish();
 
         public void Finish() => Phone.Close();

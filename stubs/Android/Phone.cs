@@ -13,7 +13,6 @@ namespace Android
         static BlockingCollection<Action> looper;
         static Thread main;
         static Activity activity;
-        static volatile bool busy;
 
         public static TextWriter Screen = Console.Out;
 
@@ -33,11 +32,8 @@ namespace Android
             lock (Screen) Screen.WriteLine(text);
         }
 
-        /// <summary>Something opened on the screen while no command is running, such as an alert.</summary>
-        public static void Redraw()
-        {
-            if (!busy) Show(activity.Screen);
-        }
+        /// <summary>Something opened on the screen, such as an alert.</summary>
+        public static void Redraw() => Show(activity.Screen);
 
         /// <summary>Starts the activity, then runs each command of the input until it ends or the app closes.</summary>
         public static void Run(Activity app, TextReader input)
@@ -46,12 +42,10 @@ namespace Android
             main = new Thread(Loop) { IsBackground = true };
             main.Start();
             activity = app;
-            busy = true;
             Invoke(() => app.OnCreate(null));
             Settle();
             for (string line; activity != null && (line = input.ReadLine()) != null;)
             {
-                busy = true;
                 var words = line.Trim().Split(new[] { ' ' }, 3);
                 switch (words[0])
                 {
@@ -75,11 +69,13 @@ namespace Android
                 }
                 Settle();
             }
+            if (activity != null) Invoke(() => activity.OnDestroy());
             looper.CompleteAdding();
         }
 
         internal static void Close()
         {
+            activity.OnDestroy();
             activity = null;
             Show("(the app has closed)");
         }
@@ -92,8 +88,8 @@ namespace Android
                 catch (Exception e)
                 {
                     if (activity == null) continue;
+                    activity = null;
                     Show("the app has stopped: " + e);
-                    Close();
                 }
             }
         }
@@ -123,7 +119,6 @@ namespace Android
                 screen = now;
             }
             if (activity != null) Show(screen);
-            busy = false;
         }
     }
 }

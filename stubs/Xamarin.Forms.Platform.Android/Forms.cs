@@ -152,6 +152,12 @@ namespace Xamarin.Forms.Platform.Android
             page.SendAppearing();
         }
 
+        protected override void OnDestroy()
+        {
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            shown.SendDisappearing();
+        }
+
         public override void OnBackPressed()
         {
             if (!application.MainPage.SendBackButtonPressed()) base.OnBackPressed();
