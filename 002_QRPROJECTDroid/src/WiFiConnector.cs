@@ -4,6 +4,8 @@ using System;
 using System.Linq;
 using Application = Android.App.Application;
 
+[assembly: Xamarin.Forms.Dependency(typeof(QR_PROJECT.Droid.WiFiConnector))]
+
 namespace QR_PROJECT.Droid
 {
 	public class WiFiConnector:IWifi
