@@ -138,17 +138,22 @@ namespace Android.Net.Wifi
             return config.NetworkId;
         }
 
+        WifiConfiguration connected;
+
         public bool Disconnect()
         {
-            Phone.Show("wifi: disconnected");
+            if (connected != null) Phone.Show("wifi: disconnected from " + connected.Ssid);
+            connected = null;
             return true;
         }
 
         public bool EnableNetwork(int netId, bool attemptConnect)
         {
             var config = saved.FirstOrDefault(n => n.NetworkId == netId);
-            if (config != null && attemptConnect) Phone.Show("wifi: connected to " + config.Ssid);
-            return config != null;
+            if (config == null || !attemptConnect) return config != null;
+            connected = config;
+            Phone.Show("wifi: connected to " + config.Ssid);
+            return true;
         }
     }
 }
