@@ -155,7 +155,7 @@ namespace Xamarin.Forms.Platform.Android
         protected override void OnDestroy()
         {
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-            shown.SendDisappearing();
+            shown?.SendDisappearing();
         }
 
         public override void OnBackPressed()
