@@ -11,12 +11,17 @@ public class ScanTests
     [Fact]
     public void ScansACodeWithTheCameraAndShowsItOnTheMenu()
     {
-        var screen = Phone.Run("tap buttonScan", "camera " + Image(null), "tap btFlash", "camera " + Image("https://example.org"), "ok");
+        BoxView line = null!;
+        var stopped = false;
+        var screen = Phone.Run("tap buttonScan", () => { line = Scanner().FindByName<Grid>("Grid").Children.OfType<BoxView>().Single(); },
+            "camera " + Image(null), "tap btFlash", "camera " + Image("https://example.org"), "ok",
+            () => { stopped = SpinWait.SpinUntil(() => !Device.InvokeOnMainThreadAsync(() => line.AnimationIsRunning("TranslateTo")).Result, 8000); });
 
         var torchOn = screen.IndexOf("zxing camera scanning, torch on");
         Assert.DoesNotContain("!!", screen[..torchOn]);
         Assert.True(screen.IndexOf("!! Scanned Barcode!: https://example.org [OK]") > torchOn);
         Assert.StartsWith("MainPage\nbuttonScan [Scan]\nresultText https://example.org\nOpenButton [OPEN FILE]", screen.Split("== ")[^1]);
+        Assert.True(stopped, "the scanner's line goes on moving after the scanner has closed");
     }
 
     [Fact]
@@ -26,7 +31,7 @@ public class ScanTests
         var wifi = "CRMV." + new Cripto().EncryptString("BARCODE_SCANNER;WiFi;HomeNet;s3cret!", Settings.criptoKey);
         var screen = Phone.Run("tap buttonScan", () =>
         {
-            zxing = ((NavigationPage)Application.Current.MainPage).CurrentPage.FindByName<ZXingScannerView>("zxing");
+            zxing = Scanner().FindByName<ZXingScannerView>("zxing");
             zxing.RaiseScanResult(new Result("https://example.org", null, null, BarcodeFormat.QR_CODE));
             Assert.Equal([BarcodeFormat.QR_CODE], zxing.Options.PossibleFormats);
             Assert.True(zxing.IsScanning);
@@ -36,6 +41,8 @@ public class ScanTests
         Assert.Contains("!! Scanned Barcode!: Detected Wifi Network [OK]", screen);
         Assert.StartsWith("MainPage\nbuttonScan [Scan]\nresultText Connect to HomeNet network\nOpenButton [CONNECT TO WIFI]", screen.Split("== ")[^1]);
     }
+
+    static Page Scanner() => ((NavigationPage)Application.Current.MainPage).CurrentPage;
 
     /// <summary>A white PNG file, with a QR code of the text when there is one.</summary>
     public static string Image(string? text)

@@ -11,6 +11,7 @@ namespace QR_PROJECT.Views
     public partial class ScannerView : ContentPage
     {
         BoxView line;
+        bool lineRunning;
         public ScannerView()
         {
             InitializeComponent();
@@ -130,18 +131,22 @@ namespace QR_PROJECT.Views
             zxing.IsScanning = true;
             zxing.IsAnalyzing = true;
 
-            runBack();
+            if (!lineRunning)
+                runBack();
         }
 
+        // One loop at a time moves the line, on the main thread, while the camera scans.
         async void runBack()
         {
+            lineRunning = true;
             await line.TranslateTo(zxing.X, -(zxing.Height / 4), 2500);
 
-            await line.TranslateTo(zxing.X, (zxing.Height / 4), 2500).ContinueWith((e) => {
+            await line.TranslateTo(zxing.X, (zxing.Height / 4), 2500);
 
+            if (zxing.IsScanning)
                 runBack();
-
-            });
+            else
+                lineRunning = false;
         }
 
 
