@@ -40,6 +40,11 @@ public class ScanTests
         Assert.DoesNotContain("!!", screen[..screen.IndexOf("torch on")]);
         Assert.Contains("!! Scanned Barcode!: Detected Wifi Network [OK]", screen);
         Assert.StartsWith("MainPage\nbuttonScan [Scan]\nresultText Connect to HomeNet network\nOpenButton [CONNECT TO WIFI]", screen.Split("== ")[^1]);
+
+        // A code with the prefix that this key did not make, or with fewer fields, shows as it is.
+        var fewerFields = "CRMV." + new Cripto().EncryptString("BARCODE_SCANNER;WiFi", Settings.criptoKey);
+        screen = Phone.Run("camera " + Image(fewerFields), "tap buttonScan", "ok");
+        Assert.StartsWith($"MainPage\nbuttonScan [Scan]\nresultText {fewerFields}\nOpenButton [OPEN FILE]", screen.Split("== ")[^1]);
     }
 
     static Page Scanner() => ((NavigationPage)Application.Current.MainPage).CurrentPage;

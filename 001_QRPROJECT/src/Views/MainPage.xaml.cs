@@ -57,7 +57,7 @@ namespace QR_PROJECT.Views
             try
             {
                 // Open link or file
-                if (resultText.Text.Contains("network"))
+                if (WiFissid != null)
                 {
                     DependencyService.Get<IWifi>().ConnectToWifi(WiFissid,WiFipass);
                     DisplayAlert("The network will connect automatically", "If the network doesn't connect in 1 minute, try again", "Ok");
@@ -91,18 +91,28 @@ namespace QR_PROJECT.Views
         {
             base.OnAppearing();
             //  The criptografia is used to take the access to the wifi 
- 
+            WiFissid = null;
             if (Settings.resultText.StartsWith("CRMV."))
             {
-                Cripto cripto = new Cripto();
+                try
+                {
+                    Cripto cripto = new Cripto();
                 
 
-                var decriptedString = cripto.DecryptString(Settings.resultText.Replace("CRMV.", string.Empty), Settings.criptoKey);
-                var decriptedData = decriptedString.Split(';');
+                    var decriptedString = cripto.DecryptString(Settings.resultText.Replace("CRMV.", string.Empty), Settings.criptoKey);
+                    // The password is the rest of the payload, so a semicolon in it stays
+                    var decriptedData = decriptedString.Split(new[] { ';' }, 4);
 
-                resultText.Text = "Connect to " + decriptedData[2] + " network";
-                WiFissid = decriptedData[2];
-                WiFipass = decriptedData[3];
+                    resultText.Text = "Connect to " + decriptedData[2] + " network";
+                    WiFissid = decriptedData[2];
+                    WiFipass = decriptedData[3];
+                }
+                catch (Exception)
+                {
+                    //  A code that this key did not make, or with fewer fields, shows as it is
+                    WiFissid = null;
+                    resultText.Text = Settings.resultText;
+                }
             }
             else
             {
@@ -111,7 +121,7 @@ namespace QR_PROJECT.Views
             }
                 
 
-            if (resultText.Text.Contains("network"))
+            if (WiFissid != null)
                 OpenButton.Text = "CONNECT TO WIFI";
             else
                 OpenButton.Text = "OPEN FILE";
