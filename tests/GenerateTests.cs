@@ -20,7 +20,7 @@ public class GenerateTests
         var wifi = screen.Split('\n').First(line => line.StartsWith("QR_CODE CRMV.")).Substring("QR_CODE ".Length);
         Assert.Equal("BARCODE_SCANNER;WiFi;HomeNet;s3cret!", new Cripto().DecryptString(wifi.Substring(5), Settings.criptoKey));
         Assert.Equal(wifi, Decode(Path.Combine(pictures, "Qr Code_HomeNet.jpg")));
-        Assert.Contains($"android.intent.extra.TITLE=Sharing QR android.intent.extra.INTENT=(android.intent.action.SEND application/octetstream android.intent.extra.STREAM=file://{pictures}/Qr Code_HomeNet.jpg", screen);
+        Assert.Contains($"android.intent.extra.TITLE=Sharing QR android.intent.extra.INTENT=(android.intent.action.SEND application/octet-stream android.intent.extra.STREAM=file://{pictures}/Qr Code_HomeNet.jpg", screen);
         Assert.Contains("QR_CODE https://example.org", screen);
         Assert.Equal("https://example.org", Decode(Path.Combine(pictures, "Qr Code.jpg")));
     }

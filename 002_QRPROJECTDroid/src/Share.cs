@@ -38,7 +38,7 @@ namespace QR_PROJECT.Droid
                     break;
 
                 default:
-                    type = "application/octetstream";
+                    type = "application/octet-stream";
                     break;
             }
 

@@ -44,7 +44,10 @@ namespace QR_PROJECT.Views
                 // Share code or File
                 DependencyService.Get<IShare>().Show("Qr Scanner", "Qr Scanner Sharing", new Uri(resultText.Text).AbsolutePath);
             }
-            catch { }
+            catch
+            {
+                DisplayAlert("Error", "Invalid result content, scan again", "Ok");
+            }
         }
 
         private void ButtonQrGenerator_Clicked(object sender, EventArgs e)
@@ -72,8 +75,9 @@ namespace QR_PROJECT.Views
             {
                 DisplayAlert("Error", "Invalid result content, scan again", "Ok");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DisplayAlert("Error", ex.Message, "Ok");
             }
 
         }
