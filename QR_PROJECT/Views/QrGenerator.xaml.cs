@@ -149,9 +149,7 @@ namespace QR_PROJECT.Views
                     var encryptedWifi = $"CRMV.{cripto.EncryptString(unencryptWifi, Settings.criptoKey)}";
                     var qrWifi = GenerateQr(encryptedWifi);
 
-                    IShare share = DependencyService.Get<IShare>();
-
-                    // Remove previ QR
+                    // Remove the previous QR
                     try
                     { if (temp != null) QR_Container.Children.Remove(temp); }
                     catch { }
@@ -192,8 +190,6 @@ namespace QR_PROJECT.Views
                     }
 
                     var qr = GenerateQr(etName.Text);
-
-                    IShare _share = DependencyService.Get<IShare>();
 
                     try
                     { if (temp != null) QR_Container.Children.Remove(temp); }

@@ -32,7 +32,6 @@ namespace QR_PROJECT.Views
             var opts = new MobileBarcodeScanningOptions();
 
             opts.PossibleFormats = null;
-            opts.PossibleFormats = null;
 
             this.btFlash.Clicked += BtFlash_Clicked;
 
